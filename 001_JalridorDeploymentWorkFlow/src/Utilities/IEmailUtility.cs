@@ -1,0 +1,7 @@
+namespace Jalridor.DeploymentWorkFlow.Utilities
+{
+    public interface IEmailUtility
+    {
+        void SendEmail(Email email);
+    }
+}
