@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Starts, in the background, what the library's jobs need on this machine:
+# the SQL Server stand-in of stubs/ on 127.0.0.1:1433 with the library's schema.
+set -euo pipefail
+cd "$(dirname "$0")"
+mkdir -p /tmp/jalridor
+
+wait_for_port() {
+    for _ in $(seq 100); do
+        (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null && return 0
+        sleep 0.2
+    done
+    echo "nothing listens on port $1" >&2
+    return 1
+}
+
+python3 stubs/sqlserver/tds_server.py 1433 001_JalridorDeploymentWorkFlow/src/Database/Schema.sql \
+    > /tmp/jalridor/sqlserver.log 2>&1 &
+wait_for_port 1433
