@@ -17,21 +17,23 @@ namespace Jalridor.Tests
         [Fact]
         public void AddActionWithEmailSendsTheNoticeToTheConfiguredRecipients()
         {
-            var repository = new SqlReleaseRepository(
-                ConfigurationManager.ConnectionStrings["Deployment"].ConnectionString);
-            var service = new ReleaseService(repository, new WebServiceEmailUtility());
             string title = "Notice " + Guid.NewGuid();
-            Release release = ReleaseRepositoryTests.NewRelease(title, "Fixes the login page.");
-            repository.AddRelease(release);
-
-            service.AddAction(
-                release.Id,
-                new ReleaseAction(0, DateTime.Now, ActionType.MergeToTrunk, null, "dev"),
-                true);
-            service.AddAction(
-                release.Id,
-                new ReleaseAction(0, DateTime.Now, ActionType.SendToTest, "Build 42 is ready.", "dev"),
-                true);
+            // Under Mono the web services client moves its application domain to the web
+            // configuration, which, in a domain with no entry assembly as the test runner's, holds
+            // none of the library's settings; a domain of its own keeps that from the other tests.
+            AppDomain domain = AppDomain.CreateDomain(
+                "notice",
+                null,
+                AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData("title", title);
+                domain.DoCallBack(AddActions);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
 
             string message = SmtpLog.WaitForMessage("Release: " + title + ", send to test");
             Assert.NotNull(message);
@@ -45,6 +47,26 @@ namespace Jalridor.Tests
             Assert.DoesNotContain(
                 SmtpLog.Messages(),
                 m => m.Contains("Subject: Release: " + title + ", merge to trunk"));
+        }
+
+        private static void AddActions()
+        {
+            var repository = new SqlReleaseRepository(
+                ConfigurationManager.ConnectionStrings["Deployment"].ConnectionString);
+            var service = new ReleaseService(repository, new WebServiceEmailUtility());
+            Release release = ReleaseRepositoryTests.NewRelease(
+                (string)AppDomain.CurrentDomain.GetData("title"),
+                "Fixes the login page.");
+            repository.AddRelease(release);
+
+            service.AddAction(
+                release.Id,
+                new ReleaseAction(0, DateTime.Now, ActionType.MergeToTrunk, null, "dev"),
+                true);
+            service.AddAction(
+                release.Id,
+                new ReleaseAction(0, DateTime.Now, ActionType.SendToTest, "Build 42 is ready.", "dev"),
+                true);
         }
     }
 }

@@ -74,12 +74,6 @@ def value(kind, item):
     return b"\x04" + struct.pack("<i", item)
 
 
-def column_type(name, rows, index):
-    if name in column_types:
-        return column_types[name]
-    return 0x26 if all(isinstance(row[index], int) for row in rows) else 0xE7
-
-
 class Reader:
     def __init__(self, data):
         self.data, self.at = data, 0
@@ -138,7 +132,7 @@ def run(sql, parameters, done_kind):
     if cursor.description is None:
         return done(done_kind, 0x10, max(cursor.rowcount, 0)), match and (match.group(1), identity)
     names = [column[0] for column in cursor.description]
-    kinds = [column_type(name, rows, index) for index, name in enumerate(names)]
+    kinds = [column_types[name] for name in names]
     result = bytes([0x81]) + struct.pack("<H", len(names))
     for name, kind in zip(names, kinds):
         result += struct.pack("<IH", 0, 0x09) + type_info(kind) + b_varchar(name)
