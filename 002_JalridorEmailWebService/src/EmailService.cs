@@ -34,18 +34,20 @@ namespace Jalridor.EmailWebService
         private static void SendMessage(string body, string subject,
             string sender, string[] recipients, bool isBodyHtml)
         {
-            var client = new SmtpClient();
-            var message = new MailMessage();
-            foreach (var recipient in recipients)
+            using (var client = new SmtpClient())
+            using (var message = new MailMessage())
             {
-                message.To.Add(recipient);
+                foreach (var recipient in recipients)
+                {
+                    message.To.Add(recipient);
+                }
+                message.Sender = new MailAddress(sender);
+                message.From = new MailAddress(sender);
+                message.Body = body;
+                message.IsBodyHtml = isBodyHtml;
+                message.Subject = subject;
+                client.Send(message);
             }
-            message.Sender = new MailAddress(sender);
-            message.From = new MailAddress(sender);
-            message.Body = body;
-            message.IsBodyHtml = isBodyHtml;
-            message.Subject = subject;
-            client.Send(message);
         }
     }
 }

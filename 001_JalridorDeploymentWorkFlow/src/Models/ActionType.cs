@@ -14,7 +14,7 @@ namespace Jalridor.DeploymentWorkFlow.Models
     {
         /// <summary>
         /// Filled in lazily without a lock, so two threads that arrive first can each build their
-        /// own list.
+        /// own list; a list is only published once it is full.
         /// </summary>
         private static IList<ActionType> actionTypeList;
 
@@ -166,21 +166,22 @@ namespace Jalridor.DeploymentWorkFlow.Models
             {
                 if (actionTypeList == null)
                 {
-                    actionTypeList = new List<ActionType>();
-                    actionTypeList.Add(new ApproveStaging());
-                    actionTypeList.Add(new ApproveTest());
-                    actionTypeList.Add(new Cancel());
-                    actionTypeList.Add(new Complete());
-                    actionTypeList.Add(new CompleteDeployment());
-                    actionTypeList.Add(new Create());
-                    actionTypeList.Add(new FailDeployment());
-                    actionTypeList.Add(new MergeToTrunk());
-                    actionTypeList.Add(new None());
-                    actionTypeList.Add(new PutOnStaging());
-                    actionTypeList.Add(new RollBack());
-                    actionTypeList.Add(new SendToTest());
-                    actionTypeList.Add(new StartDeployment());
-                    actionTypeList.Add(new Upload());
+                    var list = new List<ActionType>();
+                    list.Add(new ApproveStaging());
+                    list.Add(new ApproveTest());
+                    list.Add(new Cancel());
+                    list.Add(new Complete());
+                    list.Add(new CompleteDeployment());
+                    list.Add(new Create());
+                    list.Add(new FailDeployment());
+                    list.Add(new MergeToTrunk());
+                    list.Add(new None());
+                    list.Add(new PutOnStaging());
+                    list.Add(new RollBack());
+                    list.Add(new SendToTest());
+                    list.Add(new StartDeployment());
+                    list.Add(new Upload());
+                    actionTypeList = list;
                 }
 
                 return actionTypeList;

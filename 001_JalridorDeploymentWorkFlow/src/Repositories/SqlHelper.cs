@@ -89,23 +89,32 @@ namespace Jalridor.DeploymentWorkFlow.Repositories
         }
 
         /// <summary>
-        /// The connection is not disposed here. CommandBehavior.CloseConnection ties it to the
-        /// reader, so callers must dispose the reader.
+        /// The connection is disposed here only when the query fails. Otherwise
+        /// CommandBehavior.CloseConnection ties it to the reader, so callers must dispose the
+        /// reader.
         /// </summary>
         protected SqlDataReader GetReader(
             string commandText,
             params SqlParameter[] parameters)
         {
             var connection = new SqlConnection(this.connectionString);
-            using (SqlCommand command = GetCommand(
-                connection,
-                commandText,
-                parameters))
+            try
             {
-                connection.Open();
-                SqlDataReader results = command.ExecuteReader(
-                    CommandBehavior.CloseConnection);
-                return results;
+                using (SqlCommand command = GetCommand(
+                    connection,
+                    commandText,
+                    parameters))
+                {
+                    connection.Open();
+                    SqlDataReader results = command.ExecuteReader(
+                        CommandBehavior.CloseConnection);
+                    return results;
+                }
+            }
+            catch
+            {
+                connection.Dispose();
+                throw;
             }
         }
     }
