@@ -19,16 +19,14 @@ namespace Jalridor.EmailWebService
         public void SendEmail(
             string body, string subject, string sender, string[] recipients)
         {
-            var isBodyHtml = false;
-            SendMessage(body, subject, sender, recipients, isBodyHtml);
+            SendMessage(body, subject, sender, recipients, isBodyHtml: false);
         }
 
         [WebMethod]
         public void SendHtmlEmail(
             string body, string subject, string sender, string[] recipients)
         {
-            var isBodyHtml = true;
-            SendMessage(body, subject, sender, recipients, isBodyHtml);
+            SendMessage(body, subject, sender, recipients, isBodyHtml: true);
         }
 
         private static void SendMessage(string body, string subject,

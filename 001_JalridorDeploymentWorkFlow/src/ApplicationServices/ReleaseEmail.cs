@@ -66,7 +66,7 @@ namespace Jalridor.DeploymentWorkFlow.ApplicationServices
             string releaseDescription = GetReleaseDescription(release);
             string comment = GetActionComment(action);
 
-            string body = StringUtility.FormatInvariant(@"Hi,
+            return StringUtility.FormatInvariant(@"Hi,
 
 Here is an update about the release: {0}.
 
@@ -89,7 +89,6 @@ Previous actions for this release:
                 actions,
                 ConfigurationUtility.GetValue("ReleaseManagement"),
                 ConfigurationUtility.GetValue("EmailBottom"));
-            return body;
         }
 
         private static string GetActionComment(ReleaseAction action)

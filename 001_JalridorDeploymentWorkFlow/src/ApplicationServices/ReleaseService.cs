@@ -33,8 +33,8 @@ namespace Jalridor.DeploymentWorkFlow.ApplicationServices
             releaseRepository.UpdateRelease(release);
             if (sendEmail)
             {
-                var releaseManager = new ReleaseEmail(emailUtility);
-                releaseManager.SendEmail(release, action);
+                var releaseEmail = new ReleaseEmail(emailUtility);
+                releaseEmail.SendEmail(release, action);
             }
         }
 

@@ -101,18 +101,17 @@ namespace Jalridor.DeploymentWorkFlow.Models
         {
             get
             {
-                string name = this.Key.ToString();
-                string lowerCase = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-                for (int i = 0; i <= lowerCase.Length - 1; i++)
+                string name = this.Key;
+                string upperCase = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                for (int i = 0; i <= upperCase.Length - 1; i++)
                 {
-                    string letter = lowerCase.Substring(i, 1);
+                    string letter = upperCase.Substring(i, 1);
                     name = name.Replace(
                         letter,
                         " " + letter.ToLowerInvariant());
                 }
 
-                name = name.Trim();
-                return name;
+                return name.Trim();
             }
         }
 
@@ -129,8 +128,7 @@ namespace Jalridor.DeploymentWorkFlow.Models
         {
             get 
             {
-                string description = ConfigurationUtility.GetValue("Description" + this.Key);
-                return description;
+                return ConfigurationUtility.GetValue("Description" + this.Key);
             }
         }
 
@@ -141,8 +139,7 @@ namespace Jalridor.DeploymentWorkFlow.Models
         {
             get
             {
-                IEnumerable<string> emails = ConfigurationUtility.GetValues("Emails" + Key);
-                return emails;
+                return ConfigurationUtility.GetValues("Emails" + Key);
             }
         }
 
@@ -210,10 +207,9 @@ namespace Jalridor.DeploymentWorkFlow.Models
         public static IEnumerable<ActionType> GetActionTypesForStatus(
             ReleaseStatus status)
         {
-            var actionTypes = ActionType.ActionTypeList
+            return ActionType.ActionTypeList
                 .Where(t => t.AppliesToStatus(status))
                 .OrderBy(at => at.Id);
-            return actionTypes;
         }
 
         protected bool AppliesToStatus(ReleaseStatus status)
@@ -226,9 +222,8 @@ namespace Jalridor.DeploymentWorkFlow.Models
         /// </summary>
         private static ActionType OfType<T>()
         {
-            var result = ActionType.ActionTypeList.SingleOrDefault(
+            return ActionType.ActionTypeList.SingleOrDefault(
                 t => t.GetType() == typeof(T));
-            return result;
         }
     }
 }

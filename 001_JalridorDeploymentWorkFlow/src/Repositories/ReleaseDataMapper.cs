@@ -13,26 +13,24 @@ namespace Jalridor.DeploymentWorkFlow.Repositories
         {
             // The casts need non-null columns of exactly these types; only the description goes
             // through SqlHelper.GetValue, which turns DBNull into null.
-            var release = new Release(
+            return new Release(
                 (int)reader["Id"],
                 (DateTime)reader["Created"],
                 (string)reader["Title"],
                 SqlHelper.GetValue(reader["ReleaseDescription"]),
                 (ReleaseStatus)reader["ReleaseStatus"],
                 actions);
-            return release;
         }
 
         public static ReleaseAction MapReaderToReleaseAction(
             SqlDataReader reader)
         {
-            var releaseAction = new ReleaseAction(
+            return new ReleaseAction(
                     (int)reader["Id"],
                     (DateTime)reader["Created"],
                     ActionType.Construct((int)reader["ActionType"]),
                     SqlHelper.GetValue(reader["Comment"]),
                     (string)reader["CreatedBy"]);
-            return releaseAction;
         }
     }
 }

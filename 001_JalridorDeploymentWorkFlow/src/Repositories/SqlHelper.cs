@@ -32,8 +32,7 @@ namespace Jalridor.DeploymentWorkFlow.Repositories
                 return null;
             }
 
-            var value = (string)databaseValue;
-            return value;
+            return (string)databaseValue;
         }
 
         protected static SqlCommand GetCommand(
@@ -106,9 +105,8 @@ namespace Jalridor.DeploymentWorkFlow.Repositories
                     parameters))
                 {
                     connection.Open();
-                    SqlDataReader results = command.ExecuteReader(
+                    return command.ExecuteReader(
                         CommandBehavior.CloseConnection);
-                    return results;
                 }
             }
             catch

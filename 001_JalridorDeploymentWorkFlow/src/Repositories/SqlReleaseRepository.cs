@@ -58,10 +58,9 @@ WHERE Id = @Id
                 if (reader.Read())
                 {
                     IEnumerable<ReleaseAction> actions = this.GetActionsByRelease(id);
-                    Release release = ReleaseDataMapper.MapReaderToRelease(
+                    return ReleaseDataMapper.MapReaderToRelease(
                         reader,
                         actions);
-                    return release;
                 }
             }
             
