@@ -16,14 +16,14 @@ wait_for_port() {
     return 1
 }
 
-python3 stubs/sqlserver/tds_server.py 1433 001_JalridorDeploymentWorkFlow/src/Database/Schema.sql \
+python3 stubs/sqlserver/tds_server.py 1433 Jalridor.DeploymentWorkFlow/src/Database/Schema.sql \
     > /tmp/jalridor/sqlserver.log 2>&1 &
 wait_for_port 1433
 
 python3 -u -m smtpd -n -c DebuggingServer 127.0.0.1:2525 > /tmp/jalridor/smtp.log 2>&1 &
 wait_for_port 2525
 
-web=$PWD/002_JalridorEmailWebService
+web=$PWD/Jalridor.EmailWebService
 fastcgi-mono-server4 "/applications=/:$web/src" /socket=tcp:127.0.0.1:9000 > /tmp/jalridor/fastcgi.log 2>&1 &
 wait_for_port 9000
 nginx -p "$web/src/" -c "$web/host/nginx.conf"

@@ -5,7 +5,7 @@ namespace Jalridor.DeploymentWorkFlow.emailwebservicereference
     using System.Web.Services.Protocols;
 
     /// <summary>
-    /// Client of the e-mail web service (002_JalridorEmailWebService), with the web methods that
+    /// Client of the e-mail web service (Jalridor.EmailWebService), with the web methods that
     /// the library calls. Its URL is the web reference's setting.
     /// </summary>
     [WebServiceBinding(Name = "EmailServiceSoap", Namespace = "http://emailwebservice.example/")]
